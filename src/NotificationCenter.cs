@@ -41,7 +41,7 @@ public class NotificationCenter : SceneSingleton<NotificationCenter>
 	//=========================================================================
 	// interface
 	//=========================================================================
-	public void AddObserver(Observer observer, string message, GameObject sender)
+	public void AddObserver(Observer observer, string message, GameObject sender = null)
 	{
 		Observing observing = null;
 		List<Observing> observings = null;

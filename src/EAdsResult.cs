@@ -1,0 +1,6 @@
+public enum EAdsResult
+{
+    Finished,
+    Skipped,
+    Failed
+}

@@ -1,0 +1,5 @@
+public enum EAdsType
+{
+    Interstitial,
+    RewardedVideo
+}
