@@ -102,7 +102,8 @@ public static class Player
             Image image = t.GetComponent<Image>();
             if (image != null) parts.Add("image=" + (image.sprite != null ? image.sprite.name : "none"));
             Graphic graphic = t.GetComponent<Graphic>();
-            if (graphic != null && graphic.color.a < 1f) parts.Add("alpha=" + graphic.color.a.ToString("0.##"));
+            Color32 c = graphic != null ? graphic.color : Color.white;
+            if (c.r + c.g + c.b + c.a < 4 * 255) parts.Add(string.Format("color=#{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a));
             SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
             if (sprite != null) parts.Add("sprite=" + (sprite.sprite != null ? sprite.sprite.name : "none"));
             if ((parts.Count > 0 || sprite != null) && t.localScale != Vector3.one) parts.Add("scale=" + t.localScale.x.ToString("0.##"));

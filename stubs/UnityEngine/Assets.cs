@@ -201,11 +201,12 @@ namespace UnityEngine
     {
         protected string className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className, params object[] args) : this(className)
         {
-            this.className = className;
             Debug.Log("Java new " + className + Args(args));
         }
+
+        AndroidJavaObject(string className) { this.className = className; }
 
         protected static string Args(object[] args) { return "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ")"; }
 
@@ -223,7 +224,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) : base(className, new object[0]) { }
 
         public void CallStatic(string method, params object[] args) { Answer<object>("static call", method, args); }
         public T CallStatic<T>(string method, params object[] args) { return Answer<T>("static call", method, args); }
