@@ -145,9 +145,9 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { English, Korean, Unknown }
+    public enum SystemLanguage { English }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Desktop }
 
     public static class Application
     {
