@@ -11,7 +11,6 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         string save = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
         Directory.CreateDirectory(save);

@@ -9,35 +9,23 @@ namespace DG.Tweening
     {
         public static Tween DOFade(this AudioSource target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.volume;
-                return p => target.volume = Lerp(from, endValue, p);
-            });
+            return To(target, duration, () => target.volume, v => target.volume = v, endValue);
         }
 
         public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.alpha;
-                return p => target.alpha = Lerp(from, endValue, p);
-            });
+            return To(target, duration, () => target.alpha, v => target.alpha = v, endValue);
         }
 
         // Only the alpha changes.
         public static Tween DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
+            return To(target, duration, () => target.color.a, v =>
             {
-                float from = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = Lerp(from, endValue, p);
-                    target.color = c;
-                };
-            });
+                Color c = target.color;
+                c.a = v;
+                target.color = c;
+            }, endValue);
         }
 
         public static Tween DOColor(this Text target, Color endValue, float duration)
@@ -51,34 +39,22 @@ namespace DG.Tweening
 
         public static Tween DOValue(this Slider target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                float from = target.value;
-                return p => target.value = Lerp(from, endValue, p);
-            });
+            return To(target, duration, () => target.value, v => target.value = v, endValue);
         }
 
         public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return p => target.localPosition = Lerp(from, endValue, p);
-            });
+            return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
         public static Tween DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tween(target, duration, () =>
+            return To(target, duration, () => target.localPosition.x, v =>
             {
-                float from = target.localPosition.x;
-                return p =>
-                {
-                    Vector3 v = target.localPosition;
-                    v.x = Lerp(from, endValue, p);
-                    target.localPosition = v;
-                };
-            });
+                Vector3 position = target.localPosition;
+                position.x = v;
+                target.localPosition = position;
+            }, endValue);
         }
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
@@ -88,11 +64,7 @@ namespace DG.Tweening
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tween(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return p => target.localScale = Lerp(from, endValue, p);
-            });
+            return To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
         // Each angle takes the shorter way round.
@@ -143,6 +115,25 @@ namespace DG.Tweening
                     target.localPosition = p >= 1f ? from : from + Lerp(offsets[i], offsets[i + 1], x - i);
                 };
             }).SetEase(Ease.Linear);
+        }
+
+        // A tween from the value get reads when it starts to endValue.
+        static Tween To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float endValue)
+        {
+            return new Tween(target, duration, () =>
+            {
+                float from = get();
+                return p => set(Lerp(from, endValue, p));
+            });
+        }
+
+        static Tween To(UnityEngine.Object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)
+        {
+            return new Tween(target, duration, () =>
+            {
+                Vector3 from = get();
+                return p => set(Lerp(from, endValue, p));
+            });
         }
 
         // Exactly b at t = 1 and a at t = 0.
