@@ -288,10 +288,13 @@ public class AdsManager : MonoBehaviour
             loadedAdsDict.Remove(platform.Name);
         }
 
-        Dictionary<string, object> fail = new Dictionary<string, object>();
-        fail.Add("state", EAdsReadyState.NotReady);
-        fail.Add("zoneId", currentZoneId);
-        SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.AdsManager_Ads_RequestFinished, fail, 0.1f);
+        if (SceneSingleton<NotificationCenter>.Instance != null)
+        {
+            Dictionary<string, object> fail = new Dictionary<string, object>();
+            fail.Add("state", EAdsReadyState.NotReady);
+            fail.Add("zoneId", currentZoneId);
+            SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.AdsManager_Ads_RequestFinished, fail, 0.1f);
+        }
     }
 
     /// <summary>
@@ -314,9 +317,12 @@ public class AdsManager : MonoBehaviour
                 break;
         }
 
-        Dictionary<string, object> logInfo = new Dictionary<string, object>();
-        logInfo.Add("result", result);
-        logInfo.Add("zoneId", currentZoneId);
-        SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.AdsManager_Ads_WatchFinished, logInfo);
+        if (SceneSingleton<NotificationCenter>.Instance != null)
+        {
+            Dictionary<string, object> logInfo = new Dictionary<string, object>();
+            logInfo.Add("result", result);
+            logInfo.Add("zoneId", currentZoneId);
+            SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.AdsManager_Ads_WatchFinished, logInfo);
+        }
     }
 }

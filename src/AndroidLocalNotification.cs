@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Android bridge to a native notification plugin; each call builds an AndroidJavaClass for the
-/// plugin class named below.
+/// plugin class named below and disposes it after the call.
 /// </summary>
 class AndroidLocalNotification
 {
@@ -49,6 +49,7 @@ class AndroidLocalNotification
 			// 16744448; alpha is dropped.
 			pluginClass.CallStatic("SetNotification", idNumber, delay * 1000, title, message, message, sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "noti_icon",
 			                       bgColor.r * 256 * 256 + bgColor.g * 256 + bgColor.b, (int)executeMode, mainActivityClassName);
+			pluginClass.Dispose();
 		}
 		else
 		{
@@ -67,6 +68,7 @@ class AndroidLocalNotification
 		{
 			Debug.Log("pluginClass is not null : CancelNotification");
 			pluginClass.CallStatic("CancelNotification", idNumber);
+			pluginClass.Dispose();
 		}
 		else
 		{
@@ -81,6 +83,7 @@ class AndroidLocalNotification
 		{
 			Debug.Log("pluginClass is null : CancelALL");
 			pluginClass.CallStatic("CancelAll");
+			pluginClass.Dispose();
 		}
 		else
 		{

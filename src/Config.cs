@@ -65,7 +65,7 @@ public class Config
 			// Field types other than int, float and string are left unchanged.
 			if (fi.FieldType == typeof(System.Single))
 			{
-				fi.SetValue(null, Convert.ToSingle(elem.Value));
+				fi.SetValue(null, Convert.ToSingle(elem.Value, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			else if (fi.FieldType == typeof(System.String))
 			{

@@ -42,13 +42,13 @@ public class LocalNotification
 
 	public static void RemovePushNotification(string message)
 	{
-		Dictionary<string, int> dict = Utility.loadDictionary<string, int>(LOCAL_NOTIFICATION_FILE_NAME);
+		Dictionary<string, string> dict = Utility.loadDictionary<string, string>(LOCAL_NOTIFICATION_FILE_NAME);
 		if (dict.ContainsKey(message))
 		{
 			AndroidLocalNotification.CancelNotification(dict[message].ToString());
 
 			dict.Remove(message);
 		}
-		Utility.saveDictionary<string, int>(LOCAL_NOTIFICATION_FILE_NAME, dict);
+		Utility.saveDictionary<string, string>(LOCAL_NOTIFICATION_FILE_NAME, dict);
 	}
 }

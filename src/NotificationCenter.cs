@@ -311,10 +311,16 @@ public class NotificationCenter : SceneSingleton<NotificationCenter>
 			// not called.
 			List<Observing> observings = messageObservings[notification.message];
 			// Count is read again on every step, so observers may add or remove registrations
-			// during dispatch without an enumeration exception.
+			// during dispatch without an enumeration exception; when the list shifts down under
+			// the current observer, i steps back so the next one is not skipped.
 			for (int i = 0; i < observings.Count; ++i)
 			{
-				observings[i].observer(notification);
+				Observing observing = observings[i];
+				observing.observer(notification);
+				if (i < observings.Count && observings[i] != observing)
+				{
+					--i;
+				}
 			}
 		}
 		// find by sender
@@ -324,7 +330,12 @@ public class NotificationCenter : SceneSingleton<NotificationCenter>
 
 			for (int i = 0; i < observings.Count; ++i)
 			{
-				observings[i].observer(notification);
+				Observing observing = observings[i];
+				observing.observer(notification);
+				if (i < observings.Count && observings[i] != observing)
+				{
+					--i;
+				}
 			}
 		}
 

@@ -49,10 +49,11 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 		if (isMoving) return;
 		isMoving = true;
 		float xValue = ori_X - content.transform.localPosition.x;
-		if (Mathf.Abs(xValue) >= minMove) {
+		if (Mathf.Abs(xValue) >= minMove && (xValue < 0 ? page_Idx > 0 : page_Idx < pageList.Count - 1)) {
 			float moveValue;
 			// Content dragged right of its rest point moves one page plus spacing right (the
-			// previous page); otherwise it moves one page left. A shorter drag snaps back.
+			// previous page); otherwise it moves one page left. A shorter drag, or one past the
+			// first or last page, snaps back.
 			if (xValue < 0) {
 				moveValue = ori_X + pageSize + spacing;
 			} else {
@@ -103,11 +104,11 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 	}
 
 	/// <summary>
-	/// The page comes from position: x = -640 with pageSize 600 gives 640/600, truncated to page 1.
+	/// The page comes from position: x = -1280 with pageSize 600 and spacing 40 gives 1280/640, page 2.
 	/// </summary>
 	private void OnComplteMovePage() {
 		ori_X = content.transform.localPosition.x;
-		page_Idx = Mathf.Abs((int)(ori_X / pageSize));
+		page_Idx = Mathf.Abs((int)(ori_X / (pageSize + spacing)));
 		DoChangePageDotColor(page_Idx);
 		isMoving = false;
 	}

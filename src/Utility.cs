@@ -176,9 +176,9 @@ public static class Utility
             return 0f;
         try
         {
-            // float.Parse follows the current culture, so "1.5" can fail on devices that use a
-            // comma as the decimal mark; failure returns 0.
-            return (float.Parse((_node[_key].InnerText)));
+            // Parsed with the invariant culture, so "1.5" reads the same on every device; failure
+            // returns 0.
+            return (float.Parse((_node[_key].InnerText), System.Globalization.CultureInfo.InvariantCulture));
         }
         catch (Exception)
         {
@@ -446,9 +446,8 @@ public static class Utility
         if (_path == null || bytes == null)
             return null;
 
-        // Encoding.Default is used to read, but saveString writes UTF-8; non-ASCII text reads back
-        // correctly only where the default is UTF-8.
-        return System.Text.Encoding.Default.GetString(bytes);
+        // Read as UTF-8, as saveString writes it.
+        return System.Text.Encoding.UTF8.GetString(bytes);
     }
 
     private static string loadStringFromPref(string _key)
@@ -595,14 +594,14 @@ public static class Utility
     }
 
     /// <summary>
-    /// Each index swaps with any position, not only later ones, so this is not an unbiased
-    /// Fisher-Yates shuffle: some orders come up more often than others.
+    /// Fisher-Yates: each index swaps with itself or a later position, so every order is equally
+    /// likely.
     /// </summary>
     public static void ShuffleList<T>(List<T> list)
     {
         for (int i = 0; i < list.Count; i++)
         {
-            int index = UnityEngine.Random.Range(0, list.Count);
+            int index = UnityEngine.Random.Range(i, list.Count);
             T tempItem = list[i];
             list[i] = list[index];
             list[index] = tempItem;
@@ -668,7 +667,7 @@ public static class Utility
     {
         for (int i = 0; i < list.Count; i++)
         {
-            int index = UnityEngine.Random.Range(0, list.Count);
+            int index = UnityEngine.Random.Range(i, list.Count);
             T tempItem = list[i];
             list[i] = list[index];
             list[index] = tempItem;

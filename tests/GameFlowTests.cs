@@ -74,11 +74,13 @@ public class GameFlowTests : GameTest
     }
 
     // A fifth of 1080 px is 216 px: from there a swipe turns the page either way, below it snaps
-    // back.
+    // back; past the first or the last page it snaps back too.
     [Theory]
     [InlineData(0, -216f, 1)]
     [InlineData(0, -215f, 0)]
     [InlineData(1, 216f, 0)]
+    [InlineData(0, 216f, 0)]
+    [InlineData(1, -216f, 1)]
     public void SwipeTurnsThePageFromAFifthOfTheScreen(int from, float dx, int page)
     {
         StageSelect();

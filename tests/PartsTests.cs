@@ -122,6 +122,15 @@ public class PartsTests : GameTest
         new GameObject("Copy").AddComponent<AdsManager>();
         Assert.Single(Object.FindObjectsOfType<AdsManager>());
         Assert.Same(ads, AdsManager.Instance);
+
+        // With no NotificationCenter in the scene, a failed load and a closed ad post nothing.
+        Object.DestroyImmediate(NotificationCenter.Instance.gameObject);
+        admob.HandleOnAdFailedToLoad(null, new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "no fill" });
+        Assert.False(ads.IsReady("GameStart"));
+        ads.AdsLoadComplete(admob);
+        Assert.True(ads.IsReady("GameStart"));
+        ads.ShowAds("GameStart");
+        Assert.Contains("InterstitialAd.Show YOUR_ADMOB_INTERSTITIAL_ID: closed", Log);
     }
 
     // Job 12: a scene's NotificationCenter feeding Localization, NotificationObserver and NotificationQueue.
@@ -374,7 +383,15 @@ public class PartsTests : GameTest
     [Fact]
     public void UtilityParsersKeepTheirDefaultsOrderAndSkips()
     {
-        XmlNode node = Utility.GetXmlNodeListWithString("<r><i><n>7</n><yes>1</yes><word>true</word><s>hi</s></i></r>", "i")[0];
+        XmlNode node = Utility.GetXmlNodeListWithString("<r><i><n>7</n><f>1.5</f><yes>1</yes><word>true</word><s>hi</s></i></r>", "i")[0];
+        // A device whose decimal mark is a comma reads the XML's dot the same.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        System.Globalization.CultureInfo.CurrentCulture = comma;
+        try { Assert.Equal(1.5f, Utility.XmlParseFloat(node, "f")); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         Assert.Equal(7, Utility.XmlParseInt(node, "n"));
         Assert.Equal(0, Utility.XmlParseInt(node, "missing"));
         Assert.Equal(0, Utility.XmlParseInt(node, "s"));

@@ -197,7 +197,7 @@ namespace UnityEngine
 
     // The device's Java side: each call is written to the log with its arguments; a call typed
     // AndroidJavaObject returns a new such object, other types their default.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected string className;
 
@@ -220,6 +220,7 @@ namespace UnityEngine
         public void Call(string method, params object[] args) { Answer<object>("call", method, args); }
         public T Call<T>(string method, params object[] args) { return Answer<T>("call", method, args); }
         public T Get<T>(string field) { return Answer<T>("get", field, new object[0]); }
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
