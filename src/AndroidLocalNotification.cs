@@ -17,7 +17,7 @@ class AndroidLocalNotification
 		ExactAndAllowWhileIdle = 2
 	}
 
-	public static void SendNotificaiton(string id, DateTime fireDate, string title, string message, Color color)
+	public static void SendNotification(string id, DateTime fireDate, string title, string message, Color color)
 	{
 		// The delay is measured from local now, so a past fireDate gives a negative delay.
 		TimeSpan timeSpan = fireDate.Subtract(DateTime.Now);

@@ -360,17 +360,16 @@ public class ImageManager : MonoBehaviour
 
 
         // 랜덤 사이즈 지정
-        float sizeMin = 5.0f;
-        // sizeMax is not an upper bound on the size; it only scales the vertical position range in
-        // position mode.
-        float sizeMax = 0.9f;
+        float randomSizeMax = 5.0f;
+        // Scales the vertical position range in position mode.
+        float positionYScale = 0.9f;
         if (isPad == true)
         {
-            sizeMin = 3f;
-            sizeMax = 0.9f;
+            randomSizeMax = 3f;
+            positionYScale = 0.9f;
         }
 
-        float randomSizeValue = UnityEngine.Random.Range(1.0f, sizeMin);
+        float randomSizeValue = UnityEngine.Random.Range(1.0f, randomSizeMax);
 
         if (isRotateMode == true)
         {
@@ -403,8 +402,8 @@ public class ImageManager : MonoBehaviour
             // nearer the centre.
             if (randomSizeValue >= 2.0f)
             {
-                float tempSpriteY = spriteSize.x > spriteSize.y ? spriteSize.x : spriteSize.y;
-                spriteSize = new Vector2(tempSpriteY / (randomSizeValue * 0.6f), spriteSize.y * sizeMax);
+                float largerSpriteSide = spriteSize.x > spriteSize.y ? spriteSize.x : spriteSize.y;
+                spriteSize = new Vector2(largerSpriteSide / (randomSizeValue * 0.6f), spriteSize.y * positionYScale);
             }
 
             float randomXPos = UnityEngine.Random.Range(-spriteSize.x, spriteSize.x);
@@ -642,13 +641,13 @@ public class ImageManager : MonoBehaviour
         if (progress_Percent_End > 99f)
         {
             Singleton<SoundManager>.Instance.OnPlaySFX(3);
-            accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalzitionData("amazing");
+            accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalizationData("amazing");
             Singleton<OptionManager>.Instance.DoVibeDevice();
         }
         else if (progress_Percent_End >= 90f)
         {
             Singleton<SoundManager>.Instance.OnPlaySFX(2);
-            accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalzitionData("wow");
+            accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalizationData("wow");
         }
         else if (progress_Percent_End < 90f)
         {
@@ -691,9 +690,9 @@ public class ImageManager : MonoBehaviour
         float randomY = UnityEngine.Random.Range(-orthographicSizeValue * 0.6f, orthographicSizeValue * 0.85f);
 
         GameObjectPool.Instantiate(confettiPrefab, new Vector3(randomX, randomY, 0), new Quaternion(0, 0, 0, 0));
-        float randomIndtervalTime = UnityEngine.Random.Range(0.75f, 1.25f);
+        float randomIntervalTime = UnityEngine.Random.Range(0.75f, 1.25f);
 
-        yield return new WaitForSeconds(randomIndtervalTime);
+        yield return new WaitForSeconds(randomIntervalTime);
         // Confetti keeps spawning every 0.75 to 1.25 seconds until the state leaves Check, which
         // happens on retry or next stage.
         if (c_GameState == EGameState.Check)
@@ -759,11 +758,11 @@ public class ImageManager : MonoBehaviour
     private void On_AdsManager_Ads_WatchFinished(Notification notification)
     {
        
-        EAdsResult index = (EAdsResult) notification.userInfo[(object) "result"];
-        string key1 = (string) notification.userInfo[(object) "zoneId"];
-        System.Collections.Generic.Dictionary<string, int> dictionary = (System.Collections.Generic.Dictionary<string, int>) notification.userInfo[(object) "watchCountDict"];
+        EAdsResult result = (EAdsResult) notification.userInfo[(object) "result"];
+        string zoneId = (string) notification.userInfo[(object) "zoneId"];
+        System.Collections.Generic.Dictionary<string, int> watchCountDict = (System.Collections.Generic.Dictionary<string, int>) notification.userInfo[(object) "watchCountDict"];
         // Only the "GameStart" zone restarts the stage; other ad zones are ignored here.
-        if (!key1.Equals("GameStart"))
+        if (!zoneId.Equals("GameStart"))
             return;
         this.SetGame();       
     }

@@ -55,7 +55,7 @@ public class IntroManager : MonoBehaviour
         target_color = touchtostart.color;
         // The prompt starts fully transparent, keeping its colour so it can fade back in.
         touchtostart.color = new Color32(target_color.r, target_color.g, target_color.b, 0);
-        StartCoroutine(IntroTitleAnmation());
+        StartCoroutine(IntroTitleAnimation());
     }
 
     void Update()
@@ -77,7 +77,7 @@ public class IntroManager : MonoBehaviour
     /// Each letter pops in over 0.3 s with a sound and a shake; the waits match the tween lengths
     /// so the steps do not overlap.
     /// </summary>
-    private IEnumerator IntroTitleAnmation()
+    private IEnumerator IntroTitleAnimation()
     {
         yield return new WaitForSeconds(0.1f);
         perfectsize.GetComponent<Image>().DOFade(1.0f, 0.8f);

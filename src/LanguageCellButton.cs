@@ -21,7 +21,7 @@ public class LanguageCellButton : MonoBehaviour {
 	/// </summary>
 	public void SetData () {
 
-		setLanguageText.text = Singleton<OptionManager>.Instance.GetValueInLocalzitionData(languageValue);
+		setLanguageText.text = Singleton<OptionManager>.Instance.GetValueInLocalizationData(languageValue);
 		oriLanguageText.text = Singleton<OptionManager>.Instance.GetValueInputLanguage(languageValue, languageValue);
 
 		if (Singleton<OptionManager>.Instance.language != languageValue) {

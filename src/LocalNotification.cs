@@ -19,7 +19,7 @@ public class LocalNotification
 		Debug.Log(string.Format("fire : {0:G}", fireDate));
 
 		// Color.clear packs to colour 0.
-		AndroidLocalNotification.SendNotificaiton(iosIdentifier, fireDate, title, message, Color.clear);
+		AndroidLocalNotification.SendNotification(iosIdentifier, fireDate, title, message, Color.clear);
 	}
 
 	public static void RemoveAllPushNotification()

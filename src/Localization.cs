@@ -18,7 +18,7 @@ public class Localization : MonoBehaviour {
 	}
 
 	private void SetLocalizationData() {
-		string data = Singleton<OptionManager>.Instance.GetValueInLocalzitionData(key);
+		string data = Singleton<OptionManager>.Instance.GetValueInLocalizationData(key);
 		if (my_Text != null) my_Text.text = data;
 	}
 

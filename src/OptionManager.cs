@@ -5,7 +5,7 @@ public class OptionManager : Singleton<OptionManager> {
 
 	public bool isLoadEnd;
 
-	private Dictionary<string, Dictionary<string, object>> localzationDataDict = new Dictionary<string, Dictionary<string, object>>();
+	private Dictionary<string, Dictionary<string, object>> localizationDataDict = new Dictionary<string, Dictionary<string, object>>();
 	public List<string> languageList = new List<string>();
 	private List<string> optionList = new List<string>();
 
@@ -95,7 +95,7 @@ public class OptionManager : Singleton<OptionManager> {
 
 		for (int i=0;i < dataList.Count; i++) {
 			string key = (string)dataList[i]["key"];
-			localzationDataDict.Add(key, dataList[i]);
+			localizationDataDict.Add(key, dataList[i]);
 		}
 		foreach (string key in dataList[0].Keys) {
 			languageList.Add(key);
@@ -106,10 +106,10 @@ public class OptionManager : Singleton<OptionManager> {
 	/// <summary>
 	/// Returns "" when the key or the current language's column is missing.
 	/// </summary>
-	public string GetValueInLocalzitionData(string key) {
-		if (localzationDataDict.ContainsKey(key)) {
-			if (localzationDataDict[key].ContainsKey(language)) {
-				return (string)localzationDataDict[key][language];
+	public string GetValueInLocalizationData(string key) {
+		if (localizationDataDict.ContainsKey(key)) {
+			if (localizationDataDict[key].ContainsKey(language)) {
+				return (string)localizationDataDict[key][language];
 			} else {
 				return "";
 			}
@@ -122,9 +122,9 @@ public class OptionManager : Singleton<OptionManager> {
 	/// column to get each language's own name.
 	/// </summary>
 	public string GetValueInputLanguage(string key, string _language) {
-		if (localzationDataDict.ContainsKey(key)) {
-			if (localzationDataDict[key].ContainsKey(_language)) {
-				return (string)localzationDataDict[key][_language];
+		if (localizationDataDict.ContainsKey(key)) {
+			if (localizationDataDict[key].ContainsKey(_language)) {
+				return (string)localizationDataDict[key][_language];
 			} else {
 				return "";
 			}

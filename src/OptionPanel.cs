@@ -16,7 +16,7 @@ public class OptionPanel : MonoBehaviour {
 	[SerializeField] private GameObject languageButtonPrefab;
 	[SerializeField] private List<LanguageCellButton> buttonList = new List<LanguageCellButton>();
 
-	private Dictionary<string, Dictionary<string, string>> localizasionDict = new Dictionary<string, Dictionary<string, string>>();
+	private Dictionary<string, Dictionary<string, string>> localizationDict = new Dictionary<string, Dictionary<string, string>>();
 
 	void Start () {
 		

@@ -42,7 +42,7 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 	}
 
 	/// <summary>
-	/// Drags are ignored while a tween runs. isMoving is cleared only in OnComplteMovePage.
+	/// Drags are ignored while a tween runs. isMoving is cleared only in OnCompleteMovePage.
 	/// </summary>
 	public void OnEndDrag(PointerEventData eventData) {
 
@@ -59,9 +59,9 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 			} else {
 				moveValue = ori_X - pageSize - spacing;
 			}
-			content.transform.DOLocalMoveX(moveValue, 0.3f).OnComplete(() => OnComplteMovePage());
+			content.transform.DOLocalMoveX(moveValue, 0.3f).OnComplete(() => OnCompleteMovePage());
 		} else {
-			content.transform.DOLocalMoveX(ori_X, 0.3f).OnComplete(() => OnComplteMovePage());
+			content.transform.DOLocalMoveX(ori_X, 0.3f).OnComplete(() => OnCompleteMovePage());
 		}
 	}
 
@@ -92,7 +92,7 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
         }
 	}
 
-	public void DoDestoyGridObject() {
+	public void DoDestroyGridObject() {
 		foreach (GameObject page in pageList) {
 			GameObjectPool.Destroy(page);
 		}
@@ -106,7 +106,7 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 	/// <summary>
 	/// The page comes from position: x = -1280 with pageSize 600 and spacing 40 gives 1280/640, page 2.
 	/// </summary>
-	private void OnComplteMovePage() {
+	private void OnCompleteMovePage() {
 		ori_X = content.transform.localPosition.x;
 		page_Idx = Mathf.Abs((int)(ori_X / (pageSize + spacing)));
 		DoChangePageDotColor(page_Idx);
@@ -139,11 +139,11 @@ public class PageScrollView : MonoBehaviour, IEndDragHandler {
 	public void DoMovePageUseIdx(int page) {
         float moveValue = pageSize * page + page * spacing;
         content.transform.localPosition = new Vector3(-moveValue, content.transform.localPosition.y, content.transform.localPosition.z);
-        OnComplteMovePage();
+        OnCompleteMovePage();
 	}
     public void DoMovePageUseIdxWithTween(int page) {
         isMoving = true;
         float moveValue = pageSize * page + page * spacing;
-        content.transform.DOLocalMoveX(-moveValue, 0.3f).OnComplete(() => OnComplteMovePage());
+        content.transform.DOLocalMoveX(-moveValue, 0.3f).OnComplete(() => OnCompleteMovePage());
 	}
 }

@@ -34,7 +34,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
   public Color[] color_presets;
 
   public List<StageCellButton> currentCellButtonList = new List<StageCellButton>();
-  private bool isPlayAnmation = false;
+  private bool isPlayAnimation = false;
 
   void Start()
   {
@@ -50,7 +50,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
       OptionManager.Instance.LoadOptionData();
     }
 
-    // Runs before the panels are toggled, so isPlayAnmation is already set when the
+    // Runs before the panels are toggled, so isPlayAnimation is already set when the
     // return-from-game check below reads it.
     CheckLevelProgress();
 
@@ -63,7 +63,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
     stageScrollView.SetFirstSetting();
 
     //  게임에서 뒤로가기를 한 경우,
-    if (GamePlayManager.Instance.IsBackFromGame == true && isPlayAnmation == false)
+    if (GamePlayManager.Instance.IsBackFromGame == true && isPlayAnimation == false)
     {
       // An unlock fade that just started this frame keeps the player on the difficulty menu
       // instead of jumping back into the stage grid.
@@ -126,7 +126,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
       // Only the first unlock plays the 0.7 second cross-fade; the setter also saves the flag.
       if (UserDataManager.Instance.NormalUnlock == false)
       {
-        isPlayAnmation = true;
+        isPlayAnimation = true;
         UserDataManager.Instance.NormalUnlock = true;
 
         normalLockImage.GetComponent<CanvasGroup>().DOFade(0.0f, 0.7f).SetEase(Ease.Linear).OnComplete(() =>
@@ -151,7 +151,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
       // Same first-unlock fade as Normal, driven by the Hard flag.
       if (UserDataManager.Instance.HardUnlock == false)
       {
-        isPlayAnmation = true;
+        isPlayAnimation = true;
         UserDataManager.Instance.HardUnlock = true;
 
         hardLockImage.GetComponent<CanvasGroup>().DOFade(0.0f, 0.7f).SetEase(Ease.Linear).OnComplete(() =>
@@ -177,7 +177,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
     contentTransform = stageScrollView.content.transform;
 
     // Only cell references are dropped here; the old page objects are removed by
-    // DoDestoyGridObject when leaving the grid.
+    // DoDestroyGridObject when leaving the grid.
     currentCellButtonList.Clear();
 
     //  페이지 갯수 (페이지별 25개까지 생성)
@@ -232,7 +232,7 @@ public class StageSceneManager : SceneSingleton<StageSceneManager>
     levelSelectPanel.SetActive(true);
     stageSelectPanel.SetActive(false);
 
-    stageScrollView.DoDestoyGridObject();
+    stageScrollView.DoDestroyGridObject();
   }
 
   public void OnClickedSettingButton()

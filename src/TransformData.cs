@@ -73,7 +73,7 @@ public static class TransformData
 
 /// <summary>
 /// Parameters of one timed transition from startValue to targetValue over time, in the same units
-/// as the accumTime passed to Evaludate.
+/// as the accumTime passed to Evaluate.
 /// </summary>
 public class TransformData<T>
 {
@@ -272,7 +272,7 @@ public class TransformData<T>
 		return data;
 	}
 
-	public float Evaludate(float accumTime)
+	public float Evaluate(float accumTime)
 	{
 		// Zero duration counts as finished: returns 1 without consulting the curve, even for a
 		// curve that ends at 0, and avoids dividing by zero.

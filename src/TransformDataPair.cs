@@ -202,7 +202,7 @@ public class TransformData<T1, T2>
     /// Maps elapsed time to curve input 0..1; e.g. accumTime 0.25 with time 0.5 evaluates the curve
     /// at 0.5. A time of 0 counts as finished and gives 1.
     /// </summary>
-    public float Evaludate(float accumTime)
+    public float Evaluate(float accumTime)
     {
         if (time == 0f)
         {

@@ -30,19 +30,19 @@ public class UserDataManager : Singleton<UserDataManager>
       List<int> returnList = new List<int>();
       int easyCount = 0, normalCount = 0, hardCount = 0;
 
-      foreach (string cleardData in clearDataList)
+      foreach (string clearData in clearDataList)
       {
         // Levels are matched by substring, so each entry counts toward only the first name it
         // contains.
-        if (cleardData.Contains("Easy"))
+        if (clearData.Contains("Easy"))
         {
           easyCount++;
         }
-        else if (cleardData.Contains("Normal"))
+        else if (clearData.Contains("Normal"))
         {
           normalCount++;
         }
-        else if (cleardData.Contains("Hard"))
+        else if (clearData.Contains("Hard"))
         {
           hardCount++;
         }

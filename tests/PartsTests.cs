@@ -530,14 +530,14 @@ public class PartsTests : GameTest
     [Fact]
     public void TransformDataCurvesAndPools()
     {
-        Assert.Equal(1.5f, new TransformData<float>(0f, 1f, 2f, TransformMethod.EaseOutBack).Evaludate(1f), 4);
-        Assert.Equal(1f, new TransformData<float>(0f, 1f, 1f, TransformMethod.EaseOutElastic).Evaludate(0.5f), 4);
+        Assert.Equal(1.5f, new TransformData<float>(0f, 1f, 2f, TransformMethod.EaseOutBack).Evaluate(1f), 4);
+        Assert.Equal(1f, new TransformData<float>(0f, 1f, 1f, TransformMethod.EaseOutElastic).Evaluate(0.5f), 4);
         TransformData<float> bounce = new TransformData<float>(0f, 1f, 1f, TransformMethod.Bounce);
-        Assert.Equal(1f, bounce.Evaludate(0.5f), 4);
-        Assert.Equal(0f, bounce.Evaludate(1f), 4);
+        Assert.Equal(1f, bounce.Evaluate(0.5f), 4);
+        Assert.Equal(0f, bounce.Evaluate(1f), 4);
         bounce.time = 0f;
-        Assert.Equal(1f, bounce.Evaludate(0f));
-        Assert.Equal(1.5f, TransformData<Vector3, float>.Init(Vector3.zero, 1f, 0.5f, TransformMethod.EaseOutBack).Evaludate(0.25f), 4);
+        Assert.Equal(1f, bounce.Evaluate(0f));
+        Assert.Equal(1.5f, TransformData<Vector3, float>.Init(Vector3.zero, 1f, 0.5f, TransformMethod.EaseOutBack).Evaluate(0.25f), 4);
 
         Queue<TransformData<float>> pool = TransformData<float>.pool;
         pool.Clear();
