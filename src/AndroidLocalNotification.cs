@@ -24,12 +24,12 @@ class AndroidLocalNotification
 
 		Debug.Log("id : " + id + " time : " + timeSpan);
 		// Fractional seconds are truncated, e.g. 90.7 s becomes 90, then 90000 ms.
-		SendNotification(id, (long)(int)timeSpan.TotalSeconds, title, message, color, true, true, true, "", NotificationExecuteMode.Inexact);
+		SendNotification(id, (int)timeSpan.TotalSeconds, title, message, color, true, true, true, "", NotificationExecuteMode.Inexact);
 	}
 
 	public static void SendNotification(string id, TimeSpan delay, string title, string message)
 	{
-		SendNotification(id, (long)(int)delay.TotalSeconds, title, message, Color.white, true, true, true, "", NotificationExecuteMode.Inexact);
+		SendNotification(id, (int)delay.TotalSeconds, title, message, Color.white, true, true, true, "", NotificationExecuteMode.Inexact);
 	}
 
 	public static void SendNotification(string id, long delay, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true,

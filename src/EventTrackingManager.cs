@@ -60,7 +60,7 @@ public class EventTrackingManager : SceneSingleton<EventTrackingManager>
         // renaming one starts a separate event.
         string levelString = string.Format("{0}_{1}", LevelToString(level), stage);
 
-        FB.LogAppEvent ("Game Start", (float)1, new Dictionary<string, object>() { { "stage", levelString } });
+        FB.LogAppEvent ("Game Start", 1f, new Dictionary<string, object>() { { "stage", levelString } });
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class EventTrackingManager : SceneSingleton<EventTrackingManager>
     {
         string levelString = string.Format("{0}_{1}", LevelToString(level), stage);
 
-        FB.LogAppEvent ("Game Fail", (float)1, new Dictionary<string, object>() { { "stage", levelString } });
+        FB.LogAppEvent ("Game Fail", 1f, new Dictionary<string, object>() { { "stage", levelString } });
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class EventTrackingManager : SceneSingleton<EventTrackingManager>
     {
         string levelString = string.Format("{0}_{1}", LevelToString(level), stage);
 
-        FB.LogAppEvent ("Game Success", (float)1, new Dictionary<string, object>() { { "stage", levelString } });
+        FB.LogAppEvent ("Game Success", 1f, new Dictionary<string, object>() { { "stage", levelString } });
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public class EventTrackingManager : SceneSingleton<EventTrackingManager>
     {
         string levelString = string.Format("{0}_{1}", LevelToString(level), stage);
 
-        FB.LogAppEvent ("Game Perfect", (float)1, new Dictionary<string, object>() { { "stage", levelString } });
+        FB.LogAppEvent ("Game Perfect", 1f, new Dictionary<string, object>() { { "stage", levelString } });
 
     }
 
@@ -109,7 +109,7 @@ public class EventTrackingManager : SceneSingleton<EventTrackingManager>
     {
         string levelString = string.Format("{0}_{1}", LevelToString(level), stage);
 
-        FB.LogAppEvent ("Retry Button", (float)1, new Dictionary<string, object>() { { "stage", levelString } });
+        FB.LogAppEvent ("Retry Button", 1f, new Dictionary<string, object>() { { "stage", levelString } });
     }
 
     /// <summary>

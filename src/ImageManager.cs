@@ -82,7 +82,7 @@ public class ImageManager : MonoBehaviour
     void Start()
     {
         NotificationCenter sceneNotificationCenter = SceneSingleton<NotificationCenter>.Instance;
-            if ((UnityEngine.Object)sceneNotificationCenter != (UnityEngine.Object)null)
+            if (sceneNotificationCenter != null)
                 sceneNotificationCenter.AddObserver(new NotificationCenter.Observer(On_AdsManager_Ads_WatchFinished), Message.AdsManager_Ads_WatchFinished);
 
         Debug.Log(UnityEngine.Camera.main.aspect == 0.75f);
@@ -122,7 +122,7 @@ public class ImageManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        if ((UnityEngine.Object)SceneSingleton<NotificationCenter>.Instance != (UnityEngine.Object)null)
+        if (SceneSingleton<NotificationCenter>.Instance != null)
             SceneSingleton<NotificationCenter>.Instance.RemoveObserver(new NotificationCenter.Observer(On_AdsManager_Ads_WatchFinished));
 
     }
@@ -523,8 +523,7 @@ public class ImageManager : MonoBehaviour
 
     private void CheckAndSaveResult()
     {
-        float valueForStar = 0.0f;
-        valueForStar = DoCalculatePercent(originalSprite.transform.localScale.x, playerSprite.transform.localScale.x);
+        float valueForStar = DoCalculatePercent(originalSprite.transform.localScale.x, playerSprite.transform.localScale.x);
 
         // The clear threshold 90 is a literal here, not the unused successCut field.
         if (valueForStar >= 90.0f)
@@ -611,8 +610,7 @@ public class ImageManager : MonoBehaviour
 
         isSizing = true;
         dotLineSprite.transform.DOScale(originalSprite.transform.localScale, 1.0f);
-        float progress_Percent_End = 0f;
-        progress_Percent_End = DoCalculatePercent(originalSprite.transform.localScale.x, playerSprite.transform.localScale.x);
+        float progress_Percent_End = DoCalculatePercent(originalSprite.transform.localScale.x, playerSprite.transform.localScale.x);
         accuracySlider.GetComponent<Slider>().DOValue(progress_Percent_End, 1.0f).OnComplete(delegate ()
         {
             isSizing = false;
@@ -758,9 +756,9 @@ public class ImageManager : MonoBehaviour
     private void On_AdsManager_Ads_WatchFinished(Notification notification)
     {
        
-        EAdsResult result = (EAdsResult) notification.userInfo[(object) "result"];
-        string zoneId = (string) notification.userInfo[(object) "zoneId"];
-        System.Collections.Generic.Dictionary<string, int> watchCountDict = (System.Collections.Generic.Dictionary<string, int>) notification.userInfo[(object) "watchCountDict"];
+        EAdsResult result = (EAdsResult) notification.userInfo["result"];
+        string zoneId = (string) notification.userInfo["zoneId"];
+        Dictionary<string, int> watchCountDict = (Dictionary<string, int>) notification.userInfo["watchCountDict"];
         // Only the "GameStart" zone restarts the stage; other ad zones are ignored here.
         if (!zoneId.Equals("GameStart"))
             return;

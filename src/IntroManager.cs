@@ -110,7 +110,7 @@ public class IntroManager : MonoBehaviour
 
         // The prompt fades in and out without end; the start button is enabled only once the
         // animation ends.
-        touchtostart.DOColor((Color)target_color, 1.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+        touchtostart.DOColor(target_color, 1.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         startButton.SetActive(true);
         Singleton<SoundManager>.Instance.OnPlayBGM(0);
     }

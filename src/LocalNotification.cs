@@ -14,7 +14,7 @@ public class LocalNotification
 		Dictionary<string, string> dic = Utility.loadDictionary<string, string>(LOCAL_NOTIFICATION_FILE_NAME);
 		// Dictionary.Add throws if this message is already stored, so each message can only be
 		// scheduled once until it is removed.
-		dic.Add(message, iosIdentifier.ToString());
+		dic.Add(message, iosIdentifier);
 		Utility.saveDictionary<string, string>(LOCAL_NOTIFICATION_FILE_NAME, dic);
 		Debug.Log(string.Format("fire : {0:G}", fireDate));
 
@@ -45,7 +45,7 @@ public class LocalNotification
 		Dictionary<string, string> dict = Utility.loadDictionary<string, string>(LOCAL_NOTIFICATION_FILE_NAME);
 		if (dict.ContainsKey(message))
 		{
-			AndroidLocalNotification.CancelNotification(dict[message].ToString());
+			AndroidLocalNotification.CancelNotification(dict[message]);
 
 			dict.Remove(message);
 		}

@@ -90,8 +90,7 @@ public class OptionManager : Singleton<OptionManager> {
 	/// least one row, because the column names of row 0 become languageList.
 	/// </summary>
 	public void LoadLocalizationData() {
-		List<Dictionary<string,object>> dataList = new List<Dictionary<string,object>>();
-		dataList = CSVReader.Read(localizationPath);
+		List<Dictionary<string,object>> dataList = CSVReader.Read(localizationPath);
 
 		for (int i=0;i < dataList.Count; i++) {
 			string key = (string)dataList[i]["key"];

@@ -47,10 +47,7 @@ public class PreemptiveObject : MonoBehaviour
 
 			MonoBehaviour[] otherMonoBehaviours = preemptiveObject.GetComponents<MonoBehaviour>();
 
-			var objs1 = myMonoBehaviours;
-			var objs2 = otherMonoBehaviours;
-
-			if (!CheckMutualExclusive(objs1, objs2))
+			if (!CheckMutualExclusive(myMonoBehaviours, otherMonoBehaviours))
 			{
 				return true;
 			}

@@ -201,8 +201,7 @@ public class UserDataManager : Singleton<UserDataManager>
   //  Lock Data Save & Load
   public void LoadUnlockData()
   {
-    List<bool> unLockDataList = new List<bool>();
-    unLockDataList = Utility.loadList<bool>(unlockDataFileName);
+    List<bool> unLockDataList = Utility.loadList<bool>(unlockDataFileName);
 
     // Missing values keep their defaults: an empty file locks both, and a single value sets only
     // Normal.
