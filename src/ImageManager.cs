@@ -315,15 +315,15 @@ public class ImageManager : MonoBehaviour
         settingCountdownValue = 3 - Singleton<GamePlayManager>.Instance.level;
         switch (Singleton<GamePlayManager>.Instance.level)
         {
-            case 0:
+            case (int)Define.EDifficultyLevel.EASY:
                 perfectCut = 99.0f;
                 break;
-            case 1:
+            case (int)Define.EDifficultyLevel.NORMAL:
                 perfectCut = 99.0f;
                 isRotateMode = true;
                 backgrounGridSprite.sprite = UI_atlas.GetSprite("grid02");
                 break;
-            case 2:
+            case (int)Define.EDifficultyLevel.HARD:
                 settingCountdownValue += 0.5f;
                 perfectCut = 99.0f;
                 isRotateMode = true;
@@ -386,7 +386,7 @@ public class ImageManager : MonoBehaviour
         randomSizeValue = Mathf.Round(randomSizeValue * 10.0f) * 0.1f;
         // The first stage of level 0 always uses fixed sizes, here 4 and 2 in StartGame, to match
         // the tutorial shown on that stage.
-        if ((Singleton<GamePlayManager>.Instance.level == 0) &&
+        if ((Singleton<GamePlayManager>.Instance.level == (int)Define.EDifficultyLevel.EASY) &&
             ((Singleton<GamePlayManager>.Instance.stage - 1) == 0))
         {
             randomSizeValue = 4.0f;
@@ -452,7 +452,7 @@ public class ImageManager : MonoBehaviour
         Singleton<SoundManager>.Instance.OnPlaySFX(6);
         countdownText.gameObject.SetActive(false);
 
-        if((Singleton<GamePlayManager>.Instance.level == 0) &&
+        if((Singleton<GamePlayManager>.Instance.level == (int)Define.EDifficultyLevel.EASY) &&
             ((Singleton<GamePlayManager>.Instance.stage -1 )== 0))
         {
             if(isRetry == false)
@@ -464,7 +464,7 @@ public class ImageManager : MonoBehaviour
         submitButton.gameObject.SetActive(true);
         // The target stays visible only on the tutorial stage; elsewhere the player resizes from
         // memory.
-        if ((Singleton<GamePlayManager>.Instance.level != 0) ||
+        if ((Singleton<GamePlayManager>.Instance.level != (int)Define.EDifficultyLevel.EASY) ||
             ((Singleton<GamePlayManager>.Instance.stage - 1) != 0))
         {
             originalSprite.gameObject.SetActive(false);
@@ -473,7 +473,7 @@ public class ImageManager : MonoBehaviour
         // The player's copy starts at a random scale from 0.25 to 5 so it never matches the target
         // by default.
         float randomSizeValue = UnityEngine.Random.Range(0.25f, 5.0f);
-        if ((Singleton<GamePlayManager>.Instance.level == 0) &&
+        if ((Singleton<GamePlayManager>.Instance.level == (int)Define.EDifficultyLevel.EASY) &&
             ((Singleton<GamePlayManager>.Instance.stage - 1) == 0))
         {
             randomSizeValue = 2.0f;
@@ -525,8 +525,7 @@ public class ImageManager : MonoBehaviour
     {
         float valueForStar = DoCalculatePercent(originalSprite.transform.localScale.x, playerSprite.transform.localScale.x);
 
-        // The clear threshold 90 is a literal here, not the unused successCut field.
-        if (valueForStar >= 90.0f)
+        if (valueForStar >= successCut)
         {
             SceneSingleton<EventTrackingManager>.Instance.GameSuccess(Singleton<GamePlayManager>.Instance.level, Singleton<GamePlayManager>.Instance.stage - 1);
 
@@ -634,20 +633,18 @@ public class ImageManager : MonoBehaviour
         // The screenshot is taken after the final score is drawn, so sharing shows the result.
         SceneSingleton<NativeShareManager>.Instance.MakeScreenshot();
 
-        // This sound threshold is the literal 99, while the confetti check below uses perfectCut;
-        // both agree only while perfectCut is 99.
-        if (progress_Percent_End > 99f)
+        if (progress_Percent_End > perfectCut)
         {
             Singleton<SoundManager>.Instance.OnPlaySFX(3);
             accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalizationData("amazing");
             Singleton<OptionManager>.Instance.DoVibeDevice();
         }
-        else if (progress_Percent_End >= 90f)
+        else if (progress_Percent_End >= successCut)
         {
             Singleton<SoundManager>.Instance.OnPlaySFX(2);
             accuracyInfoText.text = Singleton<OptionManager>.Instance.GetValueInLocalizationData("wow");
         }
-        else if (progress_Percent_End < 90f)
+        else if (progress_Percent_End < successCut)
         {
             Singleton<SoundManager>.Instance.OnPlaySFX(7);
         }
@@ -668,7 +665,7 @@ public class ImageManager : MonoBehaviour
             checkImage.sprite = UI_atlas.GetSprite("icon_check02");
             starImage.sprite = UI_atlas.GetSprite("icon_star");
         }
-        else if (accuracy >= 90f)
+        else if (accuracy >= successCut)
         {
             checkImage.sprite = UI_atlas.GetSprite("icon_check02");
             starImage.sprite = UI_atlas.GetSprite("icon_star 1");

@@ -70,7 +70,7 @@ public class IntroManager : MonoBehaviour
     {
         // Map count data is loaded before the scene change so the next scene can read it.
         Singleton<UserDataManager>.Instance.LoadMapCountData();
-        SceneManager.LoadScene(1, LoadSceneMode.Single);
+        SceneManager.LoadScene(Define.EScene.LANDING, LoadSceneMode.Single);
     }
 
     /// <summary>
@@ -112,6 +112,6 @@ public class IntroManager : MonoBehaviour
         // animation ends.
         touchtostart.DOColor(target_color, 1.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         startButton.SetActive(true);
-        Singleton<SoundManager>.Instance.OnPlayBGM(0);
+        Singleton<SoundManager>.Instance.OnPlayBGM(Define.EBGM.LANDING);
     }
 }

@@ -148,13 +148,13 @@ public class UserDataManager : Singleton<UserDataManager>
     string checkLevelData = "Easy";
     switch (level)
     {
-      case 0:
+      case (int)Define.EDifficultyLevel.EASY:
         checkLevelData = string.Format("{0};{1}", "Easy", stage);
         break;
-      case 1:
+      case (int)Define.EDifficultyLevel.NORMAL:
         checkLevelData = string.Format("{0};{1}", "Normal", stage);
         break;
-      case 2:
+      case (int)Define.EDifficultyLevel.HARD:
         checkLevelData = string.Format("{0};{1}", "Hard", stage);
         break;
     }
@@ -184,13 +184,13 @@ public class UserDataManager : Singleton<UserDataManager>
     string checkLevelData = "Easy";
     switch (level)
     {
-      case 0:
+      case (int)Define.EDifficultyLevel.EASY:
         checkLevelData = string.Format("{0};{1}", "Easy", stage);
         break;
-      case 1:
+      case (int)Define.EDifficultyLevel.NORMAL:
         checkLevelData = string.Format("{0};{1}", "Normal", stage);
         break;
-      case 2:
+      case (int)Define.EDifficultyLevel.HARD:
         checkLevelData = string.Format("{0};{1}", "Hard", stage);
         break;
     }
