@@ -6,7 +6,7 @@ using Xunit;
 
 public class GameFlowTests : GameTest
 {
-    // Job 2: progress per difficulty, a grid of pages with locked, open, checked and starred
+    // Progress per difficulty, a grid of pages with locked, open, checked and starred
     // cells, the back button and the options panel.
     [Fact]
     public void StageSelectShowsProgressAndTheGridOfCells()
@@ -56,7 +56,7 @@ public class GameFlowTests : GameTest
         Assert.Contains("Application.Quit", Log);
     }
 
-    // Job 3: a swipe turns the page, a dot moves to its page, the current dot is coloured.
+    // A swipe turns the page, a dot moves to its page, the current dot is coloured.
     [Fact]
     public void SwipeAndPageDotsMoveBetweenPages()
     {
@@ -93,7 +93,7 @@ public class GameFlowTests : GameTest
         Assert.Equal(new[] { page }, ColouredDots());
     }
 
-    // Job 4: a locked cell does nothing; an open one starts its stage.
+    // A locked cell does nothing; an open one starts its stage.
     [Fact]
     public void OpenCellStartsItsStageLockedCellDoesNothing()
     {
@@ -131,7 +131,7 @@ public class GameFlowTests : GameTest
         Assert.False(File.Exists(Path.Combine(save, "StarStageData")));
     }
 
-    // Job 6: share, then Escape back to stage select, where the played cell plays its check and
+    // Share, then Escape back to stage select, where the played cell plays its check and
     // star.
     [Fact]
     public void AfterAPerfectResultShareThenEscapeShowsTheCheckAndStar()
@@ -216,7 +216,7 @@ public class GameFlowTests : GameTest
         Assert.Equal(perfect, Shown(Cells()[cell - 1], 2));
     }
 
-    // Job 7: the drag hint goes after a drag past 100 px, the pinch hint after a pinch.
+    // The drag hint goes after a drag past 100 px, the pinch hint after a pinch.
     [Fact]
     public void DragAndPinchRemoveTheirHints()
     {
@@ -251,7 +251,7 @@ public class GameFlowTests : GameTest
         Assert.Null(GameObject.Find("PinchHint"));
     }
 
-    // Job 8: the sound toggle mutes and is saved; a language cell re-texts everything.
+    // The sound toggle mutes and is saved; a language cell re-texts everything.
     [Fact]
     public void SoundToggleAndLanguageChoiceAreAppliedAndSaved()
     {
@@ -294,7 +294,7 @@ public class GameFlowTests : GameTest
         Assert.DoesNotContain("Handheld.Vibrate", Log);
     }
 
-    // Job 9: clears, stars and options survive a restart.
+    // Clears, stars and options survive a restart.
     [Fact]
     public void ProgressAndOptionsSurviveARestart()
     {

@@ -27,7 +27,7 @@ public class PartsTests : GameTest
         return log.Split('\n').Where(l => l.StartsWith("FB.LogAppEvent")).Select(l => l.Trim()).ToArray();
     }
 
-    // Job 10: a round's analytics events with their stage strings.
+    // A round's analytics events with their stage strings.
     [Fact]
     public void RoundLogsStartFailRetryAndPerfectEvents()
     {
@@ -68,7 +68,7 @@ public class PartsTests : GameTest
         }, Events(Log));
     }
 
-    // Job 11: placement table, load, readiness, show, reload after close, and the notifications.
+    // Placement table, load, readiness, show, reload after close, and the notifications.
     [Fact]
     public void AdLoadsShowsReloadsAndNotifiesTheScene()
     {
@@ -133,7 +133,7 @@ public class PartsTests : GameTest
         Assert.Contains("InterstitialAd.Show YOUR_ADMOB_INTERSTITIAL_ID: closed", Log);
     }
 
-    // Job 12: a scene's NotificationCenter feeding Localization, NotificationObserver and NotificationQueue.
+    // A scene's NotificationCenter feeding Localization, NotificationObserver and NotificationQueue.
     [Fact]
     public void SceneNotificationsReachLocalizationObserverAndQueue()
     {
@@ -256,7 +256,7 @@ public class PartsTests : GameTest
         Assert.NotSame(note, Pool<Notification>.Instantiate());
     }
 
-    // Job 13: schedule, cancel one, cancel all.
+    // Schedule, cancel one, cancel all.
     [Fact]
     public void LocalNotificationsAreSavedScheduledAndCancelled()
     {
@@ -287,7 +287,7 @@ public class PartsTests : GameTest
         Assert.Single(Utility.loadDictionary<string, string>(LocalNotification.LOCAL_NOTIFICATION_FILE_NAME));
     }
 
-    // Job 14: the confetti of a perfect round goes back to its pool when its particles stop.
+    // The confetti of a perfect round goes back to its pool when its particles stop.
     [Fact]
     public void ConfettiOfAPerfectRoundReturnsToItsPoolAndIsReused()
     {
@@ -353,7 +353,7 @@ public class PartsTests : GameTest
         Assert.False(a);
     }
 
-    // Job 15: save and load of lists, dictionaries, values, JSON and textures.
+    // Save and load of lists, dictionaries, values, JSON and textures.
     [Fact]
     public void UtilitySavesAndLoadsListsDictionariesValuesJsonAndTextures()
     {
@@ -434,7 +434,7 @@ public class PartsTests : GameTest
         Assert.False(Utility.IsBigDevicePort());
     }
 
-    // Job 16: Config.Init from Resources/CSV/Config.csv.
+    // Config.Init from Resources/CSV/Config.csv.
     [Fact]
     public void ConfigInitSetsIntFloatAndStringFieldsFromTheCsv()
     {
@@ -449,7 +449,7 @@ public class PartsTests : GameTest
         Assert.Equal(9, Config.WALL_HP_COUNT);
     }
 
-    // Job 17: the small parts that run frame by frame.
+    // The small parts that run frame by frame.
     [Fact]
     public void SmallPartsWorkFrameByFrame()
     {
@@ -497,7 +497,7 @@ public class PartsTests : GameTest
         Assert.Equal(Vector3.one * 3f, first.transform.localScale);
     }
 
-    // Job 17, the plain-data parts.
+    // The plain-data small parts.
     [Fact]
     public void TicketMachineBandsAndAsyncListStaging()
     {
