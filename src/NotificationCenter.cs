@@ -309,39 +309,33 @@ public class NotificationCenter : SceneSingleton<NotificationCenter>
 		{
 			// Message observers win: if any are registered for the message, sender observers are
 			// not called.
-			List<Observing> observings = messageObservings[notification.message];
-			// Count is read again on every step, so observers may add or remove registrations
-			// during dispatch without an enumeration exception; when the list shifts down under
-			// the current observer, i steps back so the next one is not skipped.
-			for (int i = 0; i < observings.Count; ++i)
-			{
-				Observing observing = observings[i];
-				observing.observer(notification);
-				if (i < observings.Count && observings[i] != observing)
-				{
-					--i;
-				}
-			}
+			NotifyObservings(messageObservings[notification.message], notification);
 		}
 		// find by sender
 		else if (notification.sender != null && senderObservings.ContainsKey(notification.sender))
 		{
-			List<Observing> observings = senderObservings[notification.sender];
-
-			for (int i = 0; i < observings.Count; ++i)
-			{
-				Observing observing = observings[i];
-				observing.observer(notification);
-				if (i < observings.Count && observings[i] != observing)
-				{
-					--i;
-				}
-			}
+			NotifyObservings(senderObservings[notification.sender], notification);
 		}
 
 		// Pooled after every dispatch, even when nobody observed it, including notifications
 		// callers passed in.
 		Pool<Notification>.Destroy(notification);
+	}
+
+	void NotifyObservings(List<Observing> observings, Notification notification)
+	{
+		// Count is read again on every step, so observers may add or remove registrations
+		// during dispatch without an enumeration exception; when the list shifts down under
+		// the current observer, i steps back so the next one is not skipped.
+		for (int i = 0; i < observings.Count; ++i)
+		{
+			Observing observing = observings[i];
+			observing.observer(notification);
+			if (i < observings.Count && observings[i] != observing)
+			{
+				--i;
+			}
+		}
 	}
 
 	//=========================================================================
