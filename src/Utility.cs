@@ -665,13 +665,7 @@ public static class Utility
 
     public static void Shuffle<T>(this List<T> list)
     {
-        for (int i = 0; i < list.Count; i++)
-        {
-            int index = UnityEngine.Random.Range(i, list.Count);
-            T tempItem = list[i];
-            list[i] = list[index];
-            list[index] = tempItem;
-        }
+        ShuffleList(list);
     }
 
     public static void SetEnabledComponentsInChildren(this GameObject go, System.Type type, bool enabled)
